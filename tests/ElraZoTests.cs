@@ -108,13 +108,14 @@ namespace Tests
         {
             using (Form1 form = WithRange("0x41", "3"))
             {
+                ComboBox names = Ui.Get<ComboBox>(form, "cmbBxFontName");
+                names.SelectedItem = "DejaVu Serif";
                 Ui.Get<ComboBox>(form, "cmbBoxFontSize").Text = "12";
                 Ui.Get<CheckBox>(form, "checkBoxBold").Checked = true;
                 Ui.Call(form, "txtBoxNumChars_KeyDown", null, new KeyEventArgs(Keys.Return));
                 Label sample = Ui.Get<Label>(form, "lblTextSample");
                 Assert.Equal("A B C  ", sample.Text);
-                Assert.Equal(12f, sample.Font.Size);
-                Assert.True(sample.Font.Bold);
+                Assert.Equal(new object[] { "DejaVu Serif", 12f, true }, new object[] { sample.Font.Name, sample.Font.Size, sample.Font.Bold });
             }
         }
 
