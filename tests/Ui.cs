@@ -28,9 +28,9 @@ namespace Tests
 
         /// <summary>
         /// Runs the action while a timer accepts every dialog or message box that opens over the
-        /// main form, after letting prepare act on it. Returns the titles of the boxes accepted.
+        /// main form. Returns the titles of the boxes accepted.
         /// </summary>
-        public static List<string> Accepting(Form main, Action action, Action<Form> prepare = null)
+        public static List<string> Accepting(Form main, Action action)
         {
             List<string> titles = new List<string>();
             using (Timer timer = new Timer { Interval = 300 })
@@ -41,7 +41,6 @@ namespace Tests
                         if (f != main && f.Visible && f.AcceptButton != null)
                         {
                             titles.Add(f.Text);
-                            if (prepare != null) prepare(f);
                             f.AcceptButton.PerformClick();
                             return;
                         }
