@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -61,14 +60,14 @@ namespace Tests
             }
         }
 
-        /// <summary>Checks the header, the 8-byte entries and that each char's rows fill its offset step.</summary>
-        static MdcFont CheckLayout(string path, int pixelsPerByte, uint first, uint count)
+        /// <summary>Checks the header of the default range (95 chars from 0x20), the 8-byte entries and that each char's rows fill its offset step.</summary>
+        static MdcFont CheckLayout(string path, int pixelsPerByte)
         {
             MdcFont font = new MdcFont(File.ReadAllBytes(path));
             Assert.Equal(".mdcfont", Path.GetExtension(path));
-            Assert.Equal(new uint[] { first, count, 20, 20 + count * 8 }, new[] { font.First, font.Count, font.TableOffset, font.PxOffset });
+            Assert.Equal(new uint[] { 0x20, 95, 20, 20 + 95 * 8 }, new[] { font.First, font.Count, font.TableOffset, font.PxOffset });
             uint offset = 0;
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < 95; i++)
             {
                 Assert.Equal(offset, font.Offsets[i]);
                 offset += (uint)((font.Widths[i] + pixelsPerByte - 1) / pixelsPerByte * font.Height);
@@ -163,7 +162,7 @@ namespace Tests
         {
             using (Form1 form = new Form1())
             {
-                MdcFont font = CheckLayout(Export(form, "1-Bit Bitmap", 2), 8, 0x20, 95);
+                MdcFont font = CheckLayout(Export(form, "1-Bit Bitmap", 2), 8);
                 Assert.Equal(new byte[] { 0, 0 }, new[] { font.Version, font.Format });
                 Assert.Contains(font.Px, b => b != 0);
             }
@@ -174,7 +173,7 @@ namespace Tests
         {
             using (Form1 form = new Form1())
             {
-                MdcFont font = CheckLayout(Export(form, "2-Bit Bitmap", 2), 4, 0x20, 95);
+                MdcFont font = CheckLayout(Export(form, "2-Bit Bitmap", 2), 4);
                 Assert.Equal(new byte[] { 1, 0 }, new[] { font.Version, font.Format });
                 // A pair holds the top two alpha bits: anti-aliased edges give 1 and 2 as well as
                 // blank 0 and full 3.
@@ -208,7 +207,7 @@ namespace Tests
             using (Form1 form = new Form1())
             {
                 Ui.Get<CheckBox>(form, "chckBoxMono").Checked = true;
-                MdcFont font = CheckLayout(Export(form, "1-Bit Bitmap", 2), 8, 0x20, 95);
+                MdcFont font = CheckLayout(Export(form, "1-Bit Bitmap", 2), 8);
                 Assert.Single(font.Widths.Distinct());
             }
         }
