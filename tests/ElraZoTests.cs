@@ -174,7 +174,8 @@ namespace Tests
             using (Form1 form = new Form1())
             {
                 MdcFont font = CheckLayout(Export(form, "2-Bit Bitmap", 2), 4);
-                Assert.Equal(new byte[] { 1, 0 }, new[] { font.Version, font.Format });
+                // Format 1 is the 2-bit code, as seVELRENIA_BITMAP_2BIT in the C header.
+                Assert.Equal(new byte[] { 1, 1 }, new[] { font.Version, font.Format });
                 // A pair holds the top two alpha bits: anti-aliased edges give 1 and 2 as well as
                 // blank 0 and full 3.
                 Assert.Equal(new[] { 0, 1, 2, 3 }, font.Px.SelectMany(b => Enumerable.Range(0, 4).Select(n => b >> 2 * n & 3)).Distinct().OrderBy(v => v));

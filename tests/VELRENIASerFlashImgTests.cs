@@ -189,8 +189,12 @@ namespace Tests
             using (FlashImg form = new FlashImg())
             {
                 byte[] font = Font(), image = Image(5);
-                Add(form, Write(dir, "fnt.mdcfont", font), Write(dir, "img.mdcimg", image));
-                Export(form, Path.Combine(dir, "flash"));
+                string fontFile = Write(dir, "fnt.mdcfont", font), imageFile = Write(dir, "img.mdcimg", image);
+                Add(form, fontFile, imageFile);
+                // Export only reads the files, so it works while another program has them open.
+                using (File.OpenRead(fontFile))
+                using (File.OpenRead(imageFile))
+                    Export(form, Path.Combine(dir, "flash"));
 
                 Assert.Equal(
                     "/* VELRENIASerFlashImg.exe C header generated file ( flash.h ) */\n\n\n" +

@@ -63,6 +63,7 @@ namespace ElraZo
                     {
                         Bitmap b = RenderCharacter(c);
                         widthMonospaceVar = Math.Max(widthMonospaceVar, b.Width);
+                        b.Dispose();
                     }
                     // The flag is set only after measuring, so the loop above saw unpadded widths.
                     isFixedWidthVar = (chckBoxMono.Checked) ? true : false;
@@ -188,7 +189,7 @@ namespace ElraZo
                         else if (cmbBoxOutputFormat.Text == "2-Bit Bitmap")
                         {
                             file.Write((byte)1); //bin_version
-                            file.Write((byte)0); //bin_eFontFormat ( 0 = 1BIT_BMP)
+                            file.Write((byte)1); //bin_eFontFormat ( 1 = 2BIT_BMP)
                             file.Write((ushort)bitmaps[0].Height); //height
                             file.Write((uint)bitmaps.Count); //number of chars
                             file.Write((uint)firstChar);//fist unicode char

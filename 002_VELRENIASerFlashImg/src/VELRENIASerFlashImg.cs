@@ -158,7 +158,7 @@ namespace VELRENIASerFlashImg
                                     // and gets no header entries.
                                     if (System.IO.File.Exists(f.SubItems[1].Text))
                                     {
-                                        using (BinaryReader VELRENIAFontFile = new BinaryReader(File.Open(f.SubItems[1].Text, FileMode.Open)))
+                                        using (BinaryReader VELRENIAFontFile = new BinaryReader(File.Open(f.SubItems[1].Text, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                                         {
                                             // The length is the size recorded when the file was
                                             // added, not re-read from the file now.
@@ -287,7 +287,7 @@ namespace VELRENIASerFlashImg
                                 {
                                     if (System.IO.File.Exists(i.SubItems[1].Text))
                                     {
-                                        using (BinaryReader VELRENIAImageFile = new BinaryReader(File.Open(i.SubItems[1].Text, FileMode.Open)))
+                                        using (BinaryReader VELRENIAImageFile = new BinaryReader(File.Open(i.SubItems[1].Text, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                                         {
                                             fileLlength = (UInt32)InputRangeToInt(i.SubItems[2].Text);
 
