@@ -16,7 +16,7 @@ namespace ElraZo
     {
         private FileStream fs = null;
         private Font globalFont;
-        bool condition = true;
+        bool settingsValid = true;
         bool mGrowing = false;
         private int firstChar;
         private int numChars;
@@ -42,7 +42,7 @@ namespace ElraZo
         private void btnExport_Click(object sender, EventArgs e)
         {
             SettingsChaged();
-            if (condition)
+            if (settingsValid)
             {
                 // Formats are chosen by exact text, which must match the combo box items.
                 if (cmbBoxOutputFormat.Text == "1-Bit Bitmap")
@@ -731,43 +731,42 @@ namespace ElraZo
         }
 
         /// <summary>
-        /// firstRow and lastRow hold column (x) indices. Only columns are trimmed, and the height
-        /// never changes.
+        /// Trims blank columns only, so the height never changes.
         /// </summary>
         private static Bitmap CutEdges(Bitmap bitmapInput, bool monospace, int monoWidth)
         {
 
-            int firstRow = 0;
-            int lastRow = bitmapInput.Width - 1;
+            int firstColumn = 0;
+            int lastColumn = bitmapInput.Width - 1;
 
-            while (firstRow < lastRow && RowIsEmpty(bitmapInput, firstRow))
-                firstRow++;
-            while (lastRow > firstRow && RowIsEmpty(bitmapInput, lastRow))
-                lastRow--;
+            while (firstColumn < lastColumn && ColumnIsEmpty(bitmapInput, firstColumn))
+                firstColumn++;
+            while (lastColumn > firstColumn && ColumnIsEmpty(bitmapInput, lastColumn))
+                lastColumn--;
 
             // A glyph with no ink, such as a space, or with ink in a single column, is returned at
             // its full measured width unless monospacing forces the width.
-            if (firstRow == lastRow && !monospace)
+            if (firstColumn == lastColumn && !monospace)
             {
                 return bitmapInput;
             }
 
             // reduce the right and left by one, but ensure we don't cause the
             // width to exceed boundaries
-            firstRow = Math.Max(firstRow - 1, 0);
-            lastRow = Math.Min(lastRow + 1, bitmapInput.Width - 1);
+            firstColumn = Math.Max(firstColumn - 1, 0);
+            lastColumn = Math.Min(lastColumn + 1, bitmapInput.Width - 1);
 
             int newWidth;
             if (monospace)
             {
-                // In monospace mode the width is always monoWidth, taken from firstRow. Columns
+                // In monospace mode the width is always monoWidth, taken from firstColumn. Columns
                 // beyond the input's right edge stay as the new bitmap's transparent pixels, and
                 // glyphs wider than monoWidth are cut on the right.
                 newWidth = monoWidth;
             }
             else
             {
-                newWidth = lastRow - firstRow + 1;
+                newWidth = lastColumn - firstColumn + 1;
             }
 
             Bitmap output = new Bitmap(newWidth, bitmapInput.Height, bitmapInput.PixelFormat);
@@ -777,7 +776,7 @@ namespace ElraZo
                 // in the exporters see the rendered values.
                 g.CompositingMode = CompositingMode.SourceCopy;
                 g.DrawImage(bitmapInput, 0, 0,
-                               new Rectangle(firstRow, 0, newWidth, bitmapInput.Height),
+                               new Rectangle(firstColumn, 0, newWidth, bitmapInput.Height),
                                GraphicsUnit.Pixel);
                 g.Dispose();
             }
@@ -787,7 +786,7 @@ namespace ElraZo
             return output;
         }
 
-        private static bool RowIsEmpty(Bitmap input, int x)
+        private static bool ColumnIsEmpty(Bitmap input, int x)
         {
             for (int y = 0; y < input.Height; y++)
             {
@@ -821,7 +820,7 @@ namespace ElraZo
             {
                 // Stays false until every setting has parsed and validated. btnExport exports only
                 // when it is true, so any exception below blocks export.
-                condition = false;
+                settingsValid = false;
 
                 float fontSize;
                 if (!float.TryParse(cmbBoxFontSize.Text, out fontSize) || fontSize <= 0)
@@ -891,7 +890,7 @@ namespace ElraZo
                 lblTextSample.Text += " ";
 
 
-                condition = true;
+                settingsValid = true;
             }
             catch (Exception e)
             {
