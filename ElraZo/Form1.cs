@@ -66,7 +66,7 @@ namespace ElraZo
                         b.Dispose();
                     }
                     // The flag is set only after measuring, so the loop above saw unpadded widths.
-                    isFixedWidthVar = (chckBoxMono.Checked) ? true : false;
+                    isFixedWidthVar = chckBoxMono.Checked;
                     // FilterIndex is 1-based and follows the filter order: 1 is the C header and 2
                     // is the binary file.
                     switch (saveFileDialog1.FilterIndex)
@@ -85,12 +85,9 @@ namespace ElraZo
         private void saveBINFile()
         {
             List<Bitmap> bitmaps = new List<Bitmap>();
-            List<int> yOffset = new List<int>();
 
             try
             {
-                int maxWidth = 0, totalHeight = 0;
-
                 // The range is inclusive of firstChar - 1 + numChars, so bitmaps[i] is the char
                 // firstChar + i. SettingsChaged keeps the last char at or below 0xFFFE, so the
                 // char increment cannot wrap.
@@ -98,9 +95,6 @@ namespace ElraZo
                 {
                     Bitmap b = RenderCharacter(c);
                     bitmaps.Add(b);
-                    yOffset.Add(totalHeight);
-                    maxWidth = Math.Max(maxWidth, b.Width);
-                    totalHeight += b.Height;
                 }
 
                 try
@@ -135,7 +129,7 @@ namespace ElraZo
                                 // in the pixel loop. For example, width 10 gives ceil(10/8) = 2
                                 // bytes per row, so 13 rows take 26 bytes and the next char's
                                 // offset grows by 26.
-                                byteLength = (int)Math.Ceiling((float)(bitmaps[i].Width / 8.0));
+                                byteLength = (int)Math.Ceiling(bitmaps[i].Width / 8.0);
                                 byteOffset = byteOffset + byteLength * bitmaps[i].Height;
                             }
 
@@ -205,7 +199,7 @@ namespace ElraZo
 
                                 // Four 2-bit pixels fit in a byte, so width 10 gives ceil(10/4) =
                                 // 3 bytes per row.
-                                byteLength = (int)Math.Ceiling((float)(bitmaps[i].Width / 4.0));
+                                byteLength = (int)Math.Ceiling(bitmaps[i].Width / 4.0);
                                 byteOffset = byteOffset + byteLength * bitmaps[i].Height;
                             }
 
@@ -313,19 +307,13 @@ namespace ElraZo
         {
 
             List<Bitmap> bitmaps = new List<Bitmap>();
-            List<int> yOffset = new List<int>();
 
             try
             {
-                int maxWidth = 0, totalHeight = 0;
-
                 for (char c = (char)firstChar; c <= (firstChar - 1 + numChars); c++)
                 {
                     Bitmap b = RenderCharacter(c);
                     bitmaps.Add(b);
-                    yOffset.Add(totalHeight);
-                    maxWidth = Math.Max(maxWidth, b.Width);
-                    totalHeight += b.Height;
                 }
 
                 try
@@ -356,25 +344,24 @@ namespace ElraZo
                                     // Each entry's trailing comment is written just before the
                                     // next entry, so it names the previous char (i-1). The last
                                     // char's comment is written after the loop.
-                                    int c = (int)(i + firstChar - 1);
-                                    file.Write(", // /* Unicode {0} */\n    ", ((uint)c).ToString("X").ToString().PadLeft(9, '0').Insert(1, "x"));
+                                    file.Write(", // /* Unicode {0} */\n    ", (i + firstChar - 1).ToString("X").PadLeft(9, '0').Insert(1, "x"));
                                 }
 
                                 // Hex formatting builds 0x plus four digits. For example, width 10
                                 // gives "A", padded to "0000A", then "0x000A". Padding to 9 gives
                                 // 0x plus eight digits for 32-bit fields.
-                                file.Write(((ushort)(bitmaps[i].Width)).ToString("X").PadLeft(5, '0').Insert(1, "x")); //Char width;
+                                file.Write(bitmaps[i].Width.ToString("X").PadLeft(5, '0').Insert(1, "x")); //Char width;
                                 file.Write(", ");
                                 file.Write(byteOffset.ToString("X").PadLeft(9, '0').Insert(1, "x")); //Starting byte of char pxData from start of pxData;
 
 
 
-                                byteLength = (int)Math.Ceiling((float)(bitmaps[i].Width / 8.0));
+                                byteLength = (int)Math.Ceiling(bitmaps[i].Width / 8.0);
                                 byteOffset = byteOffset + byteLength * bitmaps[i].Height;
                             }
                             // This is the trailing comment for the last table entry, the char
                             // firstChar - 1 + numChars.
-                            file.Write(", // /* Unicode {0} */\n    ", ((uint)(firstChar - 1 + numChars)).ToString("X").PadLeft(9, '0').Insert(1, "x"));
+                            file.Write(", // /* Unicode {0} */\n    ", (firstChar - 1 + numChars).ToString("X").PadLeft(9, '0').Insert(1, "x"));
 
                             file.Write("\n    };\n");
 
@@ -393,8 +380,7 @@ namespace ElraZo
                             for (int i = 0; i < bitmaps.Count; i++)
                             {
                                 currentPos = 0; //reset bit counter
-                                int c = (int)(i + firstChar);
-                                file.Write("// /* Unicode {0} */\n  ", ((uint)c).ToString("X").ToString().PadLeft(9, '0').Insert(1, "x"));
+                                file.Write("// /* Unicode {0} */\n  ", (i + firstChar).ToString("X").PadLeft(9, '0').Insert(1, "x"));
                                 // Each row's pixels are drawn as '#' (ink) and '-' (blank) in a
                                 // trailing comment, one char per pixel.
                                 char[] pxArray = new char[bitmaps[i].Width];
@@ -478,9 +464,9 @@ namespace ElraZo
                             file.Write("seVELRENIA_BITMAP_1BIT,\n    ");
                             // The field order here matches the binary header: format, height,
                             // count, first char, then the char table and pixel data.
-                            file.Write("{0},\n    ", ((ushort)bitmaps[0].Height).ToString("X").PadLeft(5, '0').Insert(1, "x")); //height
-                            file.Write("{0},\n    ", ((uint)bitmaps.Count).ToString("X").PadLeft(9, '0').Insert(1, "x")); //number of chars
-                            file.Write("{0},\n    ", ((uint)firstChar).ToString("X").PadLeft(9, '0').Insert(1, "x"));//fist unicode char
+                            file.Write("{0},\n    ", bitmaps[0].Height.ToString("X").PadLeft(5, '0').Insert(1, "x")); //height
+                            file.Write("{0},\n    ", bitmaps.Count.ToString("X").PadLeft(9, '0').Insert(1, "x")); //number of chars
+                            file.Write("{0},\n    ", firstChar.ToString("X").PadLeft(9, '0').Insert(1, "x"));//fist unicode char
                             file.Write("(seVELRENIA_GFX_FontChar *) {0}_charstbl,\n    ", Path.GetFileNameWithoutExtension(saveFileDialog1.FileName)); //Offset for charstruct
                             file.Write("(uint8_t *) {0}_pxdata,", Path.GetFileNameWithoutExtension(saveFileDialog1.FileName)); //Offset for pxdata
                             file.Write("\n    };\n");
@@ -507,20 +493,19 @@ namespace ElraZo
                                 }
                                 else
                                 {
-                                    int c = (int)(i + firstChar - 1);
-                                    file.Write(", // /* Unicode {0} */\n    ", ((uint)c).ToString("X").ToString().PadLeft(9, '0').Insert(1, "x"));
+                                    file.Write(", // /* Unicode {0} */\n    ", (i + firstChar - 1).ToString("X").PadLeft(9, '0').Insert(1, "x"));
                                 }
 
-                                file.Write(((ushort)(bitmaps[i].Width)).ToString("X").PadLeft(5, '0').Insert(1, "x")); //Char width;
+                                file.Write(bitmaps[i].Width.ToString("X").PadLeft(5, '0').Insert(1, "x")); //Char width;
                                 file.Write(", ");
                                 file.Write(byteOffset.ToString("X").PadLeft(9, '0').Insert(1, "x")); //Starting byte of char pxData from start of pxData;
 
 
 
-                                byteLength = (int)Math.Ceiling((float)(bitmaps[i].Width / 4.0));
+                                byteLength = (int)Math.Ceiling(bitmaps[i].Width / 4.0);
                                 byteOffset = byteOffset + byteLength * bitmaps[i].Height;
                             }
-                            file.Write(", // /* Unicode {0} */\n    ", ((uint)(firstChar - 1 + numChars)).ToString("X").PadLeft(9, '0').Insert(1, "x"));
+                            file.Write(", // /* Unicode {0} */\n    ", (firstChar - 1 + numChars).ToString("X").PadLeft(9, '0').Insert(1, "x"));
 
                             file.Write("\n    };\n");
 
@@ -536,8 +521,7 @@ namespace ElraZo
                             for (int i = 0; i < bitmaps.Count; i++)
                             {
                                 currentPos = 0; //reset bit counter
-                                int c = (int)(i + firstChar);
-                                file.Write("// /* Unicode {0} */\n  ", ((uint)c).ToString("X").ToString().PadLeft(9, '0').Insert(1, "x"));
+                                file.Write("// /* Unicode {0} */\n  ", (i + firstChar).ToString("X").PadLeft(9, '0').Insert(1, "x"));
                                 // There are two preview chars per pixel: index 2x shows the low
                                 // bit and 2x+1 the high bit.
                                 char[] pxArray = new char[2 * bitmaps[i].Width];
@@ -627,9 +611,9 @@ namespace ElraZo
                             file.Write("  const seVELRENIA_GFX_FontStruct {0} = ", Path.GetFileNameWithoutExtension(saveFileDialog1.FileName));
                             file.Write("{\n    ");
                             file.Write("seVELRENIA_BITMAP_2BIT,\n    ");
-                            file.Write("{0},\n    ", ((ushort)bitmaps[0].Height).ToString("X").PadLeft(5, '0').Insert(1, "x")); //height
-                            file.Write("{0},\n    ", ((uint)bitmaps.Count).ToString("X").PadLeft(9, '0').Insert(1, "x")); //number of chars
-                            file.Write("{0},\n    ", ((uint)firstChar).ToString("X").PadLeft(9, '0').Insert(1, "x"));//fist unicode char
+                            file.Write("{0},\n    ", bitmaps[0].Height.ToString("X").PadLeft(5, '0').Insert(1, "x")); //height
+                            file.Write("{0},\n    ", bitmaps.Count.ToString("X").PadLeft(9, '0').Insert(1, "x")); //number of chars
+                            file.Write("{0},\n    ", firstChar.ToString("X").PadLeft(9, '0').Insert(1, "x"));//fist unicode char
                             file.Write("(seVELRENIA_GFX_FontChar *) {0}_charstbl,\n    ", Path.GetFileNameWithoutExtension(saveFileDialog1.FileName)); //Offset for charstruct
                             file.Write("(uint8_t *) {0}_pxdata,", Path.GetFileNameWithoutExtension(saveFileDialog1.FileName)); //Offset for pxdata
                             file.Write("\n    };\n");
@@ -721,7 +705,6 @@ namespace ElraZo
                         g.DrawString(s, globalFont, brush, 0, 0, format);
                     }
                 }
-                g.Dispose();
             }
 
             // Cropping reads isFixedWidthVar and widthMonospaceVar as they are when this runs.
@@ -778,7 +761,6 @@ namespace ElraZo
                 g.DrawImage(bitmapInput, 0, 0,
                                new Rectangle(firstColumn, 0, newWidth, bitmapInput.Height),
                                GraphicsUnit.Pixel);
-                g.Dispose();
             }
 
             // The input is consumed; the caller owns only the returned bitmap.
