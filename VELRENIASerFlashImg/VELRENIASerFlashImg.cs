@@ -188,23 +188,23 @@ namespace VELRENIASerFlashImg
                                             // The font header is 20 bytes: two bytes, a 16-bit
                                             // code, the character count and four 32-bit words, of
                                             // which the last two are rebased.
-                                            binWriter.Write((byte)imgFntBankAddress);
+                                            binWriter.Write(imgFntBankAddress);
 
                                             imgFntBankAddress = VELRENIAFontFile.ReadByte();
-                                            binWriter.Write((byte)imgFntBankAddress);
+                                            binWriter.Write(imgFntBankAddress);
 
                                             // code
                                             imgNfntCode = VELRENIAFontFile.ReadUInt16();
-                                            binWriter.Write((ushort)imgNfntCode);
+                                            binWriter.Write(imgNfntCode);
 
                                             // number of characters
                                             numberOfChars = VELRENIAFontFile.ReadUInt32();
-                                            binWriter.Write((UInt32)numberOfChars);
+                                            binWriter.Write(numberOfChars);
 
                                             charTableAddr = VELRENIAFontFile.ReadUInt32();
                                             // This word is copied unchanged; only the next two are
                                             // offsets to rebase.
-                                            binWriter.Write((UInt32)charTableAddr);
+                                            binWriter.Write(charTableAddr);
 
                                             //character table addres: set to new address
                                             charTableAddr = VELRENIAFontFile.ReadUInt32() + imgNfntAddress;
@@ -212,14 +212,14 @@ namespace VELRENIASerFlashImg
                                             // adding imgNfntAddress turns them into sector
                                             // addresses. Example: offset 0x14 at item address
                                             // 0x40000 becomes 0x40014.
-                                            binWriter.Write((UInt32)charTableAddr);
+                                            binWriter.Write(charTableAddr);
 
                                             //keep the character table address, for .h output
                                             charsTblAddr = charTableAddr;
 
                                             //pixel data address: set to new address
                                             charTableAddr = VELRENIAFontFile.ReadUInt32() + imgNfntAddress;
-                                            binWriter.Write((UInt32)charTableAddr); 
+                                            binWriter.Write(charTableAddr); 
                                          
                                             // Four macros per font: the sector offset in the
                                             // image, the item address, and the rebased table and
@@ -240,13 +240,13 @@ namespace VELRENIASerFlashImg
                                                 // Each table entry is 8 bytes copied unchanged: two
                                                 // 16-bit values and one 32-bit word.
                                                 imgNfntCode = VELRENIAFontFile.ReadUInt16();
-                                                binWriter.Write((ushort)imgNfntCode);
+                                                binWriter.Write(imgNfntCode);
 
                                                 imgNfntCode = VELRENIAFontFile.ReadUInt16();
-                                                binWriter.Write((ushort)imgNfntCode);
+                                                binWriter.Write(imgNfntCode);
 
                                                 charTableAddr = VELRENIAFontFile.ReadUInt32();
-                                                binWriter.Write((UInt32)charTableAddr);
+                                                binWriter.Write(charTableAddr);
                                                 sectorSize+=8;
                                             }
 
@@ -254,7 +254,7 @@ namespace VELRENIASerFlashImg
                                             // its recorded length from bookmark.
                                             while (!(binWriter.BaseStream.Position == fileLlength + bookmark))
                                             {
-                                                binWriter.Write((byte)VELRENIAFontFile.ReadByte());
+                                                binWriter.Write(VELRENIAFontFile.ReadByte());
                                                 sectorSize += 0x01;
                                             }
 
@@ -306,24 +306,24 @@ namespace VELRENIASerFlashImg
                                             }
                                             //images
                                             imgNfntCode = VELRENIAImageFile.ReadUInt16();
-                                            binWriter.Write((ushort)imgNfntCode);
+                                            binWriter.Write(imgNfntCode);
 
                                             imgNfntCode = VELRENIAImageFile.ReadUInt16();
-                                            binWriter.Write((ushort)imgNfntCode);
+                                            binWriter.Write(imgNfntCode);
 
                                             imgNfntCode = VELRENIAImageFile.ReadUInt16();
-                                            binWriter.Write((ushort)imgNfntCode);
+                                            binWriter.Write(imgNfntCode);
 
                                             imgFntBankAddress = VELRENIAImageFile.ReadByte();
-                                            binWriter.Write((byte)imgFntBankAddress);
+                                            binWriter.Write(imgFntBankAddress);
 
                                             imgFntBankAddress = VELRENIAImageFile.ReadByte();
-                                            binWriter.Write((byte)imgFntBankAddress);
+                                            binWriter.Write(imgFntBankAddress);
 
                                             // Example: offset 0x0C at item address 0x41010 becomes
                                             // 0x4101C.
                                             charTableAddr = VELRENIAImageFile.ReadUInt32() + imgNfntAddress;
-                                            binWriter.Write((UInt32)charTableAddr);
+                                            binWriter.Write(charTableAddr);
 
                                             sectorSize += 12;
                                             hWriter.Write("#define {0}_RMADRH   {1} \n", i.Text, base_offset.ToString("X").PadLeft(8, '0').Insert(0, "0x"));
@@ -332,7 +332,7 @@ namespace VELRENIASerFlashImg
 
                                             while (!(binWriter.BaseStream.Position == fileLlength + bookmark))
                                             {
-                                                binWriter.Write((byte)VELRENIAImageFile.ReadByte());
+                                                binWriter.Write(VELRENIAImageFile.ReadByte());
                                                 sectorSize += 0x01;
                                             }
 
